@@ -1,0 +1,7 @@
+namespace SDK.Common {
+	public interface IAdListener {
+		void OnAdOpened(string param);
+		void OnAdFailed(string param);
+		void OnAdDismissed(string param);
+	}
+}

@@ -1,0 +1,7 @@
+namespace SDK.Common {
+	public interface ISDKListener {
+		void OnFinishedListener();
+		void OnFinishedExcuteListener();
+		void OnErrorListener();
+	}
+}
