@@ -137,7 +137,8 @@ public class BallController : MonoBehaviour {
 	}
 
 	void LevelMamager(){
-		if(totalLife <= 0){
+		if(totalLife <= 0 && counterAds == 0){
+			counterAds++;
 
 			// When lives run out, the score resets, 3 lives are stored for the next run and the
 			// level is saved before the ad is shown.
