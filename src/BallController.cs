@@ -194,7 +194,7 @@ public class BallController : MonoBehaviour {
 
 		if(col.gameObject.tag.Equals("dyn_thorn_element") || col.gameObject.tag.Equals("thorn_element")){
 			if(isBiggerBall){
-				transform.localScale /= 1.3f;
+				transform.localScale /= 1.35f;
 				isBiggerBall = false;
 			} else {
 				isBiggerBall = false;

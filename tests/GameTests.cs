@@ -93,7 +93,7 @@ public class GameTests {
 	public void ThornCostsOneLifePerExplosionAndRespawnsAtCheckpoint() {
 		var output = Run("obj c checkpoint_element 4 1\nobj t thorn_element\nobj p pumper_element\nplay\nenter c\nhit p\nhit t\nhit t\nframes 25");
 		Assert.Single(Regex.Matches(output, "Play ExplosionSound"));
-		Assert.StartsWith("lives 2 | 0 / 0 | Level 1 | pos (4, 1, 0) scale (1.0384616,", Last(output));
+		Assert.StartsWith("lives 2 | 0 / 0 | Level 1 | pos (4, 1, 0) scale (1, 1, 1)", Last(output));
 	}
 
 	[Fact]
