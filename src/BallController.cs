@@ -80,6 +80,9 @@ public class BallController : MonoBehaviour {
 		IsCanOpenGate();
 		LevelMamager();
 		CheckMaxLevel();
+		if(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.UpArrow)){
+			Jump();
+		}
 	}
 
 	void CheckMaxLevel(){
@@ -97,10 +100,6 @@ public class BallController : MonoBehaviour {
 		rigidbody2D.velocity = new Vector2(h * maxSpeed, rigidbody2D.velocity.y);
 		if(Mathf.Abs(rigidbody2D.velocity.x) > maxSpeed)
 			rigidbody2D.velocity = new Vector2(Mathf.Sign(rigidbody2D.velocity.x) * maxSpeed, rigidbody2D.velocity.y);
-		if(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.UpArrow)){
-			Jump();
-		}
-
 		if(isMoveRightClick){
 			rigidbody2D.velocity = new Vector2(Mathf.Sign(rigidbody2D.velocity.x) * maxSpeed, rigidbody2D.velocity.y);
 		}

@@ -62,7 +62,7 @@ public class GameTests {
 	[Theory]
 	[InlineData("obj g grounds\nplay\nhit g\nframes 1\nsend Jump", "(0, 1.5999999)")]
 	[InlineData("obj g grounds\nobj p pumper_element\nplay\nhit p\nhit g\nframes 1\nkey UpArrow\nframes 1", "(0, 1.8399999)")]
-	[InlineData("obj s super_ground\nplay\nhit s\nframes 1\nkey Space\nframes 1", "(0, 1.8)")]
+	[InlineData("obj s super_ground\nplay\nhit s\nframes 1\nkey Space\nsend Update", "(0, 1.8)")]
 	[InlineData("obj g grounds\nplay\nhit g\nframes 1\nsend Jump\nhit g\nframes 1\nsend Jump", "(0, 1.5999999)")]
 	[InlineData("play\nframes 1\nsend Jump", "(0, 0)")]
 	public void Jump(string script, string velocity) {
