@@ -336,7 +336,5 @@ public class BallController : MonoBehaviour {
 		if (args.param == "game_over") {
 			StartCoroutine(LoadGameOver ());
 		}
-
-		StartCoroutine(LoadGameOver());
 	}
 }
