@@ -247,7 +247,7 @@ public class BallController : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D col){
 		if(col.gameObject.tag.Equals("life_element")){
-			AudioSource.PlayClipAtPoint(CheckpointSound, transform.position);
+			AudioSource.PlayClipAtPoint(LifeSound, transform.position);
 			totalLife++;
 			lifeLabel.text = totalLife.ToString();
 			ringLabel.text = catchedRing.ToString() + " / " + totalRing.ToString();
