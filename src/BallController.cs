@@ -78,7 +78,7 @@ public class BallController : MonoBehaviour {
 	void Update(){
 		mapLabel.text = "Level " + map.ToString();
 		IsCanOpenGate();
-		LevelMamager();
+		LevelManager();
 		CheckMaxLevel();
 		if(Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.UpArrow)){
 			Jump();
@@ -135,7 +135,7 @@ public class BallController : MonoBehaviour {
 		}
 	}
 
-	void LevelMamager(){
+	void LevelManager(){
 		if(totalLife <= 0 && counterAds == 0){
 			counterAds++;
 
