@@ -200,7 +200,7 @@ public class BallController : MonoBehaviour {
 			}
 
 			// Only the first thorn hit while isExplosion is false costs a life. The flag stays
-			// true until WaitAmimationdie clears it 0.5 s later, so further contacts during the
+			// true until WaitAnimationDie clears it 0.5 s later, so further contacts during the
 			// animation take no extra lives.
 			if(!(ballAnimator.GetBool("isExplosion"))){
 				totalLife--;
@@ -208,7 +208,7 @@ public class BallController : MonoBehaviour {
 			}
 
 			ballAnimator.SetBool("isExplosion", true);
-			StartCoroutine(WaitAmimationdie());
+			StartCoroutine(WaitAnimationDie());
 			lifeLabel.text = totalLife.ToString();
 			ringLabel.text = catchedRing.ToString() + " / " + totalRing.ToString();
 		}
@@ -270,7 +270,7 @@ public class BallController : MonoBehaviour {
 
 	}
 
-	IEnumerator WaitAmimationdie ()
+	IEnumerator WaitAnimationDie ()
 	{
 		yield return new WaitForSeconds (0.5f);
 		transform.position = ConstantsUnity.checkpointPosition;
